@@ -1,0 +1,8 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Plain class, not a MonoBehaviour, so it cannot be attached to a GameObject.
+/// </summary>
+public class DebugWindowSaveData {
+}
