@@ -5,5 +5,6 @@ using UnityEngine;
 /// </summary>
 public class DebugWindowExample {
     public static void Log(string message) {
+        Debug.Log(message);
     }
 }

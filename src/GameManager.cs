@@ -642,7 +642,8 @@ public class GameManager : MonoBehaviour
 				break;
 			}
 		}
-		return leafsPanel.IsSwingAnyLeaf() || leafsPanel.IsFallAnyFruit() || isReadyForFallClock || isFallingFruit;
+		// A clock set by a level-up falls only after the level-up board, so it does not hold that board back.
+		return leafsPanel.IsSwingAnyLeaf() || leafsPanel.IsFallAnyFruit() || ( isReadyForFallClock && !isReadyForLevelUp ) || isFallingFruit;
 	}
 	//ゲーム空間のフルーツ生成コルーチン。ゲーム開始後のみ呼び出し。
 	private IEnumerator CoGeneratorInGame()
