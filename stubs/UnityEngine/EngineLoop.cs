@@ -240,7 +240,7 @@ namespace UnityEngine
 		{
 			for (Type t = src.GetType(); t != stop && t != typeof(object); t = t.BaseType) {
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField)))) continue;
+					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || !(f.IsPublic || f.IsDefined(typeof(SerializeField)))) continue;
 					f.SetValue(dst, CopyValue(f.GetValue(src), map));
 				}
 			}
@@ -261,7 +261,7 @@ namespace UnityEngine
 				return newList;
 			}
 			Type type = value.GetType();
-			if (type.IsClass && type != typeof(string) && type.IsSerializable) {
+			if (type.IsClass && type != typeof(string) && type.IsDefined(typeof(SerializableAttribute), false)) {
 				object copied = Activator.CreateInstance(type, true);
 				CopyFields(value, copied, typeof(object), map);
 				return copied;
