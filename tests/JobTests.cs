@@ -142,6 +142,10 @@ public class JobTests : GameTest
 		Assert.True(Visible("RestartButton"));
 		Assert.Equal("bgm_record", Clip("BGM"));
 		Until(() => Fruit().Any(f => Field<object>(f, "state").ToString() == "Fixed"));
+		Assert.True(Host.Tap("RestartButton"));
+		Until(() => Clip("BGM") == "bgm_ingame");
+		Assert.False(Visible("Result"));
+		Assert.Empty(Fruit().Where(f => Field<object>(f, "state").ToString() == "Fixed"));
 	}
 
 	[Fact]
