@@ -145,7 +145,7 @@ public class JobTests : GameTest
 		Assert.True(Host.Tap("RestartButton"));
 		Until(() => Clip("BGM") == "bgm_ingame");
 		Assert.False(Visible("Result"));
-		Assert.Empty(Fruit().Where(f => Field<object>(f, "state").ToString() == "Fixed"));
+		Assert.DoesNotContain(Fruit(), f => Field<object>(f, "state").ToString() == "Fixed");
 	}
 
 	[Fact]
