@@ -180,11 +180,13 @@ public class JobTests : GameTest
 		Assert.Equal(0f, Time.timeScale);
 		ScreenFade fade = RootPanelController.Get().GetScreenFade();
 		Until(() => !fade.IsFadeActive());
+		// The dimmed screen covers the pause button.
+		Assert.False(Host.Tap("PauseButton"));
 		Assert.True(Host.Tap("ScreenFade"));
 		Assert.False(Visible("Tutorial"));
 		Assert.Equal(1f, Time.timeScale);
 		Assert.True(SaveDataManager.Get().IsOnFlag(GameFlag.Tutorial_Time));
-		Host.Tap("PauseButton");
+		Until(() => Host.Tap("PauseButton"));
 		Host.Tap("PauseRestartButton");
 		Until(() => Clip("BGM") == null);
 		Until(() => Clip("BGM") == "bgm_ingame");

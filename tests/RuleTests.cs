@@ -201,6 +201,19 @@ public class RuleTests : GameTest
 	}
 
 	[Fact]
+	public void ATutorialsDimmedScreen_CoversAllButWhatItRaises()
+	{
+		StartRound();
+		Until(() => Fruit().Any(Catchable));
+		Assert.True(GameManager.Get().PlayTutorial(GameFlag.Tutorial_Combo));
+		Host.Frame();
+		Assert.Equal(0, Host.Catch());
+		Transform fruit = Fruit().First(Catchable).transform;
+		fruit.localPosition = new Vector3(fruit.localPosition.x, fruit.localPosition.y, RootPanelController.Get().GetTutorialHighlightDepth());
+		Assert.Equal(1, Host.Catch());
+	}
+
+	[Fact]
 	public void UIHideController_DoesNotStackItsOffset()
 	{
 		Load();
