@@ -156,11 +156,11 @@ public class AnnouncePanelController : MonoBehaviour {
 		yield return new WaitForSeconds(secFlipBegin);
 		TweenScale.Begin(panelPosition.gameObject, secFlip/2, scaleFlip).ignoreTimeScale = false;
 		yield return new WaitForSeconds(secFlip/2);
-		TweenScale.Begin(panelPosition.gameObject, secFlip/2, scaleBase).ignoreTimeScale = false;
-		yield return new WaitForSeconds(secFlip/2);
 		
 		// 面切り替え
 		spriteBoard.spriteName = nameSpriteBack;
+		TweenScale.Begin(panelPosition.gameObject, secFlip/2, scaleBase).ignoreTimeScale = false;
+		yield return new WaitForSeconds(secFlip/2);
 	}
 
 	// 吊り下げ

@@ -674,7 +674,7 @@ public class FruitPanelController : MonoBehaviour
 				// The spider rises after its set time, or earlier once a level-up is ready and it
 				// has reached the end of its thread at least once.
 				if (countState > GameSettings.Get().GetSecForRiseSpider() ||
-					(gameManager.IsReadyForLevelUp() && isBounded))
+					(gameManager != null && gameManager.IsReadyForLevelUp() && isBounded))
 				{
 					SetState(State.RiseSpider);
 				}

@@ -654,7 +654,8 @@ public class GameManager : MonoBehaviour
 			int numOfFruit = settings.GetLevelData( level ).numOfFallFruits;
 			// The span is split over the fruit with random deviation. The first fruit falls at
 			// once and the last takes whatever is left, so the spans always add up to secSpan.
-			// With a span of 10, 4 fruit and no deviation, the gaps are 0, 3.33, 3.33 and 3.33.
+			// With a span of 10, 4 fruit and no deviation, the gaps are 0, 3.33, 3.33 and 3.33;
+			// a lone fruit waits the whole span.
 			float restSecSpan = secSpan;
 			List<float> secFallSpans = new List<float>();
 			//落下データを吐く
@@ -666,7 +667,7 @@ public class GameManager : MonoBehaviour
 				float sec = ( restSecSpan / restNumOfFruit ) * rate;
 				//最初は間髪いれずに、最後は残り時間すべて。
 				if( i == 0 ) { sec = 0; }
-				else if( i == numOfFruit - 1 ) { sec = restSecSpan; }
+				if( i == numOfFruit - 1 ) { sec = restSecSpan; }
 				restSecSpan -= sec;
 				secFallSpans.Add( sec );
 			}

@@ -11,8 +11,9 @@ public class LeafPanelController : MonoBehaviour
 	[SerializeField] float	angleSwingMax;
 	[SerializeField] float	secSwingLoop;
 	
-	bool isSwing;
-	bool isFallFruit;
+	// Counted, so a leaf swung again while busy stays busy until its last swing or drop ends.
+	int numSwing;
+	int numFallFruit;
 // ーーーーーーーーーー ======= *** ======= ーーーーーーーーーー //
 // ーーーーーーーーーー Unityより継承されたメソッド群 ーーーーーーーーーー //
 	
@@ -35,7 +36,7 @@ public class LeafPanelController : MonoBehaviour
 	/// </summary>
 	IEnumerator CoSwing(GameSettings.FruitData.Type type, bool isPlaySE)
 	{
-		isSwing = true;
+		numSwing++;
 		if(isPlaySE) {
 			audio.clip = GameSettings.Get().GetSESwingLeaf();
 			audio.Play();
@@ -55,17 +56,17 @@ public class LeafPanelController : MonoBehaviour
 			sec += Time.deltaTime;
 			yield return 0;
 		}
-		isSwing = false;
+		numSwing--;
 	}
 	
 	public bool IsSwing()
 	{
-		return isSwing;
+		return numSwing > 0;
 	}
 	
 	IEnumerator FallFruit(GameSettings.FruitData.Type type)
 	{
-		isFallFruit = true;
+		numFallFruit++;
 		
 		// The type needs an entry in fruitDatas; otherwise fruitData is null and reading
 		// secAppearWait throws.
@@ -85,12 +86,12 @@ public class LeafPanelController : MonoBehaviour
 		fruitPanel.transform.localScale = Vector3.one;
 		fruitPanel.Appear(type);
 		
-		isFallFruit = false;
+		numFallFruit--;
 	}
 	
 	public bool IsFallFruit()
 	{
-		return isFallFruit;
+		return numFallFruit > 0;
 	}
 	
 // ーーーーーーーーーー ======= *** ======= ーーーーーーーーーー //

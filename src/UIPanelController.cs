@@ -141,7 +141,8 @@ public class UIPanelController : MonoBehaviour
 		panelCountDown.transform.localPosition = Vector3.zero;
 		
 		// Removed by method name after secDisp seconds, so renaming HidePanelCountDown breaks this
-		// without a compile error.
+		// without a compile error. An earlier call's pending removal is cancelled first.
+		CancelInvoke("HidePanelCountDown");
 		Invoke("HidePanelCountDown", secDisp);
 	}
 	

@@ -29,6 +29,9 @@ public class JobTests : GameTest
 		Until(() => GameManager.Get() != null);
 		Assert.True(TitleManager.Get() == null);
 		Assert.False(Visible("TitleMenu"));
+		// The board turns to its back while edge-on, not once it is full width again.
+		Until(() => Live("Board") != null && Live("Board").GetComponent<UISprite>().spriteName == "go");
+		Assert.True(Live("Position").transform.localScale.x < Live("Position").transform.localScale.y / 2);
 		Until(() => Clip("BGM") == "bgm_ingame");
 		Assert.Contains("sprite Board: ready", trace.ToString());
 		Assert.Contains("sprite Board: go", trace.ToString());
@@ -121,6 +124,14 @@ public class JobTests : GameTest
 		Assert.InRange(deepest, 240f, 280f);
 		Assert.True(lowestAfterDeepest < deepest / 2);
 		Assert.True(swung);
+		// With no round, as on the title, a spider hangs and rises the same way.
+		Host.Tap("PauseButton");
+		Host.Tap("PauseExitButton");
+		Assert.True(GameManager.Get() == null);
+		LeafsPanelController.Get().SwingAnyLeaf(FruitType.Spider);
+		Until(() => Falling("fruit_spider") != null);
+		spider = Falling("fruit_spider");
+		Until(() => spider == null);
 	}
 
 	[Fact]
@@ -279,6 +290,12 @@ public class JobTests : GameTest
 		Assert.NotNull(Live("CountDownLabel"));
 		Host.Wait(0.2f);
 		Assert.Null(Live("CountDownLabel"));
+		// A step shown before the last one's time is up keeps its own time.
+		UIPanelController.Get().DispCountDown("2", 1f);
+		Host.Wait(0.5f);
+		UIPanelController.Get().DispCountDown("1", 1f);
+		Host.Wait(0.9f);
+		Assert.Equal("1", Text("CountDownLabel"));
 	}
 
 	[Fact]

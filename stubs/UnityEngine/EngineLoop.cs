@@ -149,6 +149,11 @@ namespace UnityEngine
 			invocations.Add(new Invocation { owner = owner, method = method, at = Time.time + time });
 		}
 
+		internal static void CancelInvoke(MonoBehaviour owner, string method)
+		{
+			invocations.RemoveAll(inv => inv.owner == owner && inv.method == method);
+		}
+
 		static bool IsDue(Coroutine c)
 		{
 			switch (c.wait) {

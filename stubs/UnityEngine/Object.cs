@@ -120,6 +120,7 @@ namespace UnityEngine
 		/// <summary>Stops only the coroutines started by this name.</summary>
 		public void StopCoroutine(string methodName) { EngineLoop.StopCoroutines(this, methodName); }
 		public void Invoke(string methodName, float time) { EngineLoop.Invoke(this, methodName, time); }
+		public void CancelInvoke(string methodName) { EngineLoop.CancelInvoke(this, methodName); }
 	}
 
 	public class Transform : Component, IEnumerable
