@@ -160,7 +160,6 @@ public class AnnouncePanelController : MonoBehaviour {
 		// 面切り替え
 		spriteBoard.spriteName = nameSpriteBack;
 		TweenScale.Begin(panelPosition.gameObject, secFlip/2, scaleBase).ignoreTimeScale = false;
-		yield return new WaitForSeconds(secFlip/2);
 	}
 
 	// 吊り下げ
