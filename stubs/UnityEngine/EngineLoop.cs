@@ -68,8 +68,8 @@ namespace UnityEngine
 				if (!c.done && IsDue(c)) Step(c);
 			}
 			foreach (Invocation inv in invocations.ToArray()) {
-				if (Time.time < inv.at) continue;
-				invocations.Remove(inv);
+				// One cancelled by an earlier call in this frame is no longer listed and does not run.
+				if (Time.time < inv.at || !invocations.Remove(inv)) continue;
 				if (!inv.owner.destroyed) Call(FindMethod(inv.owner.GetType(), inv.method), inv.owner, null);
 			}
 			foreach (Coroutine c in coroutines.ToArray()) {
