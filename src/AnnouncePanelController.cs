@@ -110,7 +110,7 @@ public class AnnouncePanelController : MonoBehaviour {
 		tp.ignoreTimeScale = false;
 
 		// ぶらぶらさせる
-		StartCoroutine(CoSiwng());
+		StartCoroutine(CoSwing());
 
 		// 回転開始
 		if (nameSpriteBack != null)
@@ -163,7 +163,7 @@ public class AnnouncePanelController : MonoBehaviour {
 	}
 
 	// 吊り下げ
-	private IEnumerator CoSiwng() 
+	private IEnumerator CoSwing() 
 	{
 		yield return new WaitForSeconds(secBeginSwing);
 		if (gingle != null) 
