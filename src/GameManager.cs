@@ -401,7 +401,7 @@ public class GameManager : MonoBehaviour
 				panelUI.DispPanelGame();
 				// The root screen is faded out only after a restart, so leftover fruit are cleared
 				// while it is hidden.
-				if( screenFadeRoot.isFadedOut() ) {
+				if( screenFadeRoot.IsFadedOut() ) {
 					//ゲーム終わった後だけ起動するやつだから。
 					foreach( Transform fruit in panelObjects.transform ) { Destroy( fruit.gameObject ); }
 					screenFadeRoot.FadeIn();

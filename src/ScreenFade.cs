@@ -11,7 +11,7 @@ public class ScreenFade : MonoBehaviour
 	/// throughout.
 	/// </summary>
 	private bool isFadeBegin;
-    private bool isFadeIn;
+    private bool isFadedOut;
     private float secFadeOut;
 	private TweenColor tweenColorFade;
 
@@ -68,13 +68,13 @@ public class ScreenFade : MonoBehaviour
 
 	public void FadeOut(Color color, float sec = 0.5f, bool force = false)
 	{
-        if (force || !isFadeIn)
+        if (force || !isFadedOut)
         {
             secFadeOut = sec;
             StartCoroutine(CoFadeOut(color));
             // This flag is set while the screen is covered. FadeIn clears it, and FadeIn only acts
             // while it is set unless forced.
-            isFadeIn = true;
+            isFadedOut = true;
 
             // The collider stays enabled while covered and is disabled once the fade-in tween
             // starts.
@@ -83,9 +83,9 @@ public class ScreenFade : MonoBehaviour
         }
 	}
 	
-	public bool isFadedOut()
+	public bool IsFadedOut()
 	{
-		return isFadeIn;
+		return isFadedOut;
 	}
 
 	System.Collections.IEnumerator CoFadeOut(Color color)
@@ -109,14 +109,14 @@ public class ScreenFade : MonoBehaviour
 
     public void FadeIn(float sec, bool force = false)
     {
-        if (force || isFadeIn)
+        if (force || isFadedOut)
         {
             // A negative sec reuses the last fade-out duration, so FadeIn() mirrors the preceding
             // FadeOut.
             if (sec < 0)
                 sec = secFadeOut;
             StartCoroutine(CoFadeIn(sec));
-            isFadeIn = false;
+            isFadedOut = false;
         }
     }
 
