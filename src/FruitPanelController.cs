@@ -133,7 +133,7 @@ public class FruitPanelController : MonoBehaviour
 				if (fruitData.bonusScore > 0 && gameManager != null)
 				{
 					gameManager.FailedGetFruit();	//諦めにカウント
-					gameManager.AddSecBonusTime(GameSettings.Get().GetTimePanaltyFallOut());
+					gameManager.AddSecBonusTime(GameSettings.Get().GetTimePenaltyFallOut());
 				}
 				DisableGet();
 

@@ -327,7 +327,7 @@ public class GameSettings : MonoBehaviour
 		return rateSecAppearFruitSpan;
 	}
 	
-	public float GetTimePanaltyFallOut()
+	public float GetTimePenaltyFallOut()
 	{
 		return timePenaltyFallOut;
 	}
