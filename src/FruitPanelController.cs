@@ -282,7 +282,7 @@ public class FruitPanelController : MonoBehaviour
 		}
 		// Pitch rises linearly with the combo; with a step of 0.05 and a combo of 4 the pitch is
 		// 1.2.
-		audio.pitch = 1f + GameSettings.Get().GetPitchUpOfCombo() * gameManager.GetNumofCombo();
+		audio.pitch = 1f + GameSettings.Get().GetPitchUpOfCombo() * gameManager.GetNumOfCombo();
 		audio.Play();
 
 		if (fruitData.bonusScore > 0)

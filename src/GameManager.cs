@@ -179,7 +179,7 @@ public class GameManager : MonoBehaviour
 			}
 		}
 	}
-	public int GetNumofCombo() { return combo; }
+	public int GetNumOfCombo() { return combo; }
 	public void GotFruit( GameSettings.FruitData.Type type )
 	{
 		// Catches during a fever's slow motion count neither toward combo nor toward the results

@@ -52,7 +52,7 @@ public class JobTests : GameTest
 		int bonus = GameSettings.Get().GetFruitDatas().First(d => "fruit_" + d.name == sprite).bonusScore;
 		Assert.Equal(1, Host.Catch());
 		Assert.Equal(bonus, GameManager.Get().GetScore());
-		Assert.Equal(1, GameManager.Get().GetNumofCombo());
+		Assert.Equal(1, GameManager.Get().GetNumOfCombo());
 		Assert.Contains("sound se_get", trace.ToString());
 		Assert.Contains("label BonusLabel: " + bonus, trace.ToString());
 		Assert.Contains("sprite ComboFruit0: " + sprite, trace.ToString());
@@ -67,7 +67,7 @@ public class JobTests : GameTest
 		GameManager game = GameManager.Get();
 		float before = game.GetSecPresentTime();
 		Until(() => { float now = game.GetSecPresentTime(); bool jumped = now - before > 2.9f; before = now; return jumped; });
-		Assert.Equal(0, game.GetNumofCombo());
+		Assert.Equal(0, game.GetNumOfCombo());
 		Assert.Contains("sound se_fallout", trace.ToString());
 	}
 

@@ -77,7 +77,7 @@ public class RuleTests : GameTest
 		game.GotFruit(FruitType.Apple);
 		SetField(game, "isSlowMotion", true);
 		game.GotFruit(FruitType.Apple);
-		Assert.Equal(1, game.GetNumofCombo());
+		Assert.Equal(1, game.GetNumOfCombo());
 		Assert.Equal(1, counters[FruitType.Apple].numOfGot);
 	}
 
@@ -93,7 +93,7 @@ public class RuleTests : GameTest
 		Assert.True(Host.Tap("SpiderSprite"));
 		Host.Frame();
 		Assert.Equal(score - 50, game.GetScore());
-		Assert.Equal(0, game.GetNumofCombo());
+		Assert.Equal(0, game.GetNumOfCombo());
 		Color flash = Live("UIFade").GetComponent<UITexture>().color;
 		Assert.Equal((1f, 0f), (flash.r, flash.g));
 		Assert.Contains("sound se_spider", trace.ToString());
