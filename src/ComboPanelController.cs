@@ -22,7 +22,7 @@ public class ComboPanelController : MonoBehaviour
 			{
 				s.GetComponent< UIHideController >().Disp();
 				s.spriteName = "fruit_" + GameSettings.Get().GetTypeFruit( types[ i ] ).name;
-				(s as UISprite).MakePixelPerfect();
+				s.MakePixelPerfect();
 				// Resets the colour that an earlier HideFruits tween faded to clear.
 				s.color = Color.white;
 			}
