@@ -20,10 +20,10 @@ public class TimerGaugePanelController : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-		float startTime = GameManager.Get().GetSecPresentTime();
+		float presentTime = GameManager.Get().GetSecPresentTime();
 		// Fraction of time remaining: finishTime 60 with present time 15 gives width 0.75.
 		// finishTime must be nonzero.
-		float gaugeRate = (finishTime - startTime) / finishTime;
+		float gaugeRate = (finishTime - presentTime) / finishTime;
 		
 		Vector3 scale = scaleGaugeDefault;
 		scale.x *= gaugeRate;
