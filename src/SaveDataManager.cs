@@ -64,7 +64,7 @@ public class SaveDataManager : MonoBehaviour
     {
         // Achievements and the leaderboard are reported only on iOS with a signed-in player. Local
         // saving happens either way.
-        bool enabled = Social.localUser.authenticated && Application.platform == RuntimePlatform.IPhonePlayer;
+        bool isReportEnabled = Social.localUser.authenticated && Application.platform == RuntimePlatform.IPhonePlayer;
 
         // score
         for (int i = 0; i < scoreList.Count; ++i)
@@ -73,7 +73,7 @@ public class SaveDataManager : MonoBehaviour
             PlayerPrefs.SetInt(key, scoreList[i]);
         }
 
-        if (scoreList.Count > 0 && enabled) {
+        if (scoreList.Count > 0 && isReportEnabled) {
             // These ifs are independent, so a top score of 60000 reports both the 10000 and 50000
             // achievements.
             if (scoreList[0] >= 10000) {
@@ -88,7 +88,7 @@ public class SaveDataManager : MonoBehaviour
             Social.ReportScore(scoreList[0], "score001", null);
         }
 
-        // fmous fruits
+        // famous fruits
         int famousAllCount = famousFruits.Length;
         int famousGetCount = 0;
         foreach (var item in famousFruits) {
@@ -96,7 +96,7 @@ public class SaveDataManager : MonoBehaviour
                 famousGetCount++;
             }
         }
-        if (enabled) {
+        if (isReportEnabled) {
             // Integer division floors the percent: 2 of 3 famous fruits reports 66.
             Social.ReportProgress("achievement.getcommonfruit", 100 * famousGetCount / famousAllCount, null);
         }
@@ -109,14 +109,14 @@ public class SaveDataManager : MonoBehaviour
                 rareFruitGetCount++;
             }
         }
-        if (enabled) {
+        if (isReportEnabled) {
             Social.ReportProgress("achievement.getrareFruits", 100 * rareFruitGetCount / rareFruitAllCount, null);
         }
 
         // A float total keeps the fraction: 5 of 7 fruits reports about 71.4, not a floored int.
         float allFruitsCount = famousAllCount + rareFruitAllCount;
         int allGetCount = famousGetCount + rareFruitGetCount;
-        if (enabled) {
+        if (isReportEnabled) {
             Social.ReportProgress("achievement.getallfruits", 100 * allGetCount / allFruitsCount, null);
         }
 
