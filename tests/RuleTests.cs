@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 using FruitType = GameSettings.FruitData.Type;
 
-/// <summary>The rules and branches that the jobs rest on.</summary>
+/// <summary>The rules and branches that the features rest on.</summary>
 public class RuleTests : GameTest
 {
 	[Fact]

@@ -4,8 +4,8 @@ using UnityEngine;
 using Xunit;
 using FruitType = GameSettings.FruitData.Type;
 
-/// <summary>One test a job, each from its start, through the host's scene and frames.</summary>
-public class JobTests : GameTest
+/// <summary>One test a feature of the game, each from its start, through the host's scene and frames.</summary>
+public class FeatureTests : GameTest
 {
 	[Fact]
 	public void Title_PlaysItsMusicAndLogoThenShowsTheMenu()
